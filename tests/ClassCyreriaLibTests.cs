@@ -64,6 +64,10 @@ namespace Tests
             Assert.Contains("Anzahl Kunden neu: 0, Anzahl geändert: 2", listLog);
             Assert.Contains("Anzahl Aufträge neu: 0, Anzahl geändert: 2", listLog);
             Assert.Equal(2, TestDb.doSql(fcon, "SELECT count(*) FROM TAft"));
+
+            // A later run whose source is not reached fails alone; the earlier run's transactions are done.
+            Assert.False(cyreriaLib.doImportKdUndAuft(fcon, doConnString(bOdbc, TestDb.doGetFreePort())));
+            Assert.Equal("--- Ende des Logs ---", cyreriaLib.doGetLog()[^1]);
             ClassCreateConnDbAccess.doCloseConnection(ref fcon);
         }
 

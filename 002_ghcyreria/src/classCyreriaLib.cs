@@ -66,6 +66,10 @@ namespace gh_cyreria
                 listLog = new List<String>();
                 listLog.Add(kVERSION);
                 listLog.Add(String.Empty);
+                // The transactions of an earlier run are finished; this run begins its own.
+                transSQL = null;
+                transOdbc = null;
+                transZeWi = null;
 
                 this.fconZeWi = fconZeWi;       // Zeiterfassung
 
@@ -400,6 +404,10 @@ namespace gh_cyreria
                         try
                         {
                             auftSatz.strProjNr = dr[Class_Sql_Regie.kPROJNR].ToString().Trim();
+                            if (auftSatz.strProjNr.Equals(kMUSTER) == true)
+                            {
+                                continue;   //Muster Aufträge ignorieren
+                            }
                             // Drops the first character of the project number, so "R1234" gives
                             // the job number "1234"; an empty number throws here and the row is
                             // skipped.

@@ -16,7 +16,7 @@ namespace Tests
             OleDbConnection fcon = TestDb.doOpen(true);
             OleDbTransaction trans = fcon.BeginTransaction();
             Exception ex = new Exception();
-            Class_Sql_TKnd.s_satz satz = new Class_Sql_TKnd.s_satz { lID = 5, strName = "Weber", strVorname = "Eva", strStrasse = "Am Bach 2", strBerkung = "A-7" };
+            Class_Sql_TKnd.s_satz satz = new Class_Sql_TKnd.s_satz { lID = 5, strName = "Weber", strVorname = "Eva", strStrasse = "Am Bach 2", strBemerkung = "A-7" };
 
             Assert.Equal(ClassMyLib.myRC.db_inserted, myLib.doDbUpdate(fcon, trans, Class_Sql_TKnd.getSqlQry(), Class_Sql_TKnd.getSqlInsert(ref satz), ClassMyLib.mySQLfunction.qry_insert, ref ex));
             Assert.Equal(ClassMyLib.myRC.db_changed, myLib.doDbUpdate(fcon, trans, Class_Sql_TKnd.getSqlQry(), Class_Sql_TKnd.getSqlUpdate(ref satz), ClassMyLib.mySQLfunction.qry_update, ref ex));

@@ -13,7 +13,7 @@ namespace gh_cyreria
         {
             public Int64 lID;
             public  string strName, strVorname, strStrasse;
-            public string strBerkung;
+            public string strBemerkung;
         }
 
         public const string kTAB_KUNDE = "TKnd";
@@ -90,7 +90,7 @@ namespace gh_cyreria
             sb.Append("'").Append(sqlText(satz.strName)).Append("', ");
             sb.Append("'").Append(sqlText(satz.strVorname)).Append("', ");
             sb.Append("'").Append(sqlText(satz.strStrasse)).Append("', ");
-            sb.Append("'").Append(sqlText(satz.strBerkung)).Append("')");
+            sb.Append("'").Append(sqlText(satz.strBemerkung)).Append("')");
 
             return sb.ToString();
         }

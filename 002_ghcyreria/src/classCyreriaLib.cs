@@ -306,7 +306,7 @@ namespace gh_cyreria
                 if (String.IsNullOrEmpty(satz.strStrasse) == true) { tabKndSatz.strStrasse = kLEER; } else { tabKndSatz.strStrasse = satz.strStrasse; }
                 // The source customer number is kept in this field, which links the local customer
                 // back to the source.
-                tabKndSatz.strBerkung = satz.strAdrNrGes;
+                tabKndSatz.strBemerkung = satz.strAdrNrGes;
 
                 sqlQry = Class_Sql_TKnd.getSqlInsert(ref tabKndSatz);   //tabKndInsert
                 rc = myLib.doDbUpdate(this.fconZeWi, this.transZeWi, Class_Sql_TKnd.getSqlQry(), sqlQry, ClassMyLib.mySQLfunction.qry_insert, ref ex);

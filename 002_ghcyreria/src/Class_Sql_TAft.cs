@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Text;
-using gh_lib;
 
 namespace gh_cyreria
 {
@@ -88,8 +87,6 @@ namespace gh_cyreria
 
             satz.strAftBz = satz.strAftBz.Replace("'", " ");
             satz.strAftBmk = satz.strAftBmk.Replace("'", " ");
-
-            new ClassMyLib();
 
             StringBuilder sb = new StringBuilder("INSERT INTO ");
             sb.Append(kTAB_AUFTRAG);

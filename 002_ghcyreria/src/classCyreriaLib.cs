@@ -369,7 +369,6 @@ namespace gh_cyreria
         /// </summary>
         private bool doAuftragImport()
         {
-            ClassMyLib myLib = new ClassMyLib();
             String strDbDate_Created = String.Empty;
             String strDbDate_BerichtTT = String.Empty;
             String strSql = String.Empty;

@@ -34,7 +34,7 @@ namespace gh_cyreria
         //---------------------------------------------------------------
 
         private const String kCONN_STRING_FEHLT = "Odbc Connection String fehlt in der ";
-        private const String kLOG_SQLSERVER_NAME = "Odbc Connection: ";
+        private const String kLOG_ODBC_NAME = "Odbc Connection: ";
         private List<String> listLog;
         private String strOdbcConnString;
         OdbcConnection fconOdbc;
@@ -79,7 +79,7 @@ namespace gh_cyreria
                 if (fconOdbc.State == System.Data.ConnectionState.Closed)
                 {
                     fconOdbc.Open();
-                    listLog.Add(kLOG_SQLSERVER_NAME + fconOdbc.State.ToString());
+                    listLog.Add(kLOG_ODBC_NAME + fconOdbc.State.ToString());
                 }
                 return fconOdbc;
             }
@@ -127,7 +127,7 @@ namespace gh_cyreria
                         fconOdbc.Close();	//Odbc Verbindung schließen
                         fconOdbc.Dispose();
                     }
-                    listLog.Add(kLOG_SQLSERVER_NAME + fconOdbc.State.ToString());
+                    listLog.Add(kLOG_ODBC_NAME + fconOdbc.State.ToString());
                     fconOdbc = null;
                 }
             }

@@ -29,7 +29,7 @@ namespace gh_webexport
 
             string connString2010 = "Provider=Microsoft.ACE.OLEDB.12.0;Data Source=";
             string connString2007 = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=";
-            string connStringPwd    = "; Jet OlEDB:Database Password=";
+            string connStringPwd    = "; Jet OLEDB:Database Password=";
             string dbPwdAccess      = "<ACCESS_DB_PASSWORD>";
 
             string connectionString = String.Empty;
